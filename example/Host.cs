@@ -187,6 +187,7 @@ public static class Host
 		var method = type?.GetMethod(parts[1], BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static, Type.EmptyTypes);
 		var target = Object.FindObjectsOfType<Behaviour>().FirstOrDefault(b => type != null && type.IsInstanceOfType(b) && b.isActiveAndEnabled);
 		if (method == null || target == null && method.IsStatic == false) { Console.WriteLine("Unknown command or no active " + word); return; }
+		if (Object.FindObjectsOfType<EventSystem>().Any(e => e.enabled) == false) { Console.WriteLine("UI input is blocked"); return; }
 		method.Invoke(method.IsStatic ? null : target, null);
 	}
 

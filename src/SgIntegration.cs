@@ -9,7 +9,7 @@ public static class SgIntegration
 {
 	public const string GameId = "SgGame";
 
-	public static int RewardCoins = 10;
+	public const int RewardCoins = 10;
 
 	private static string eventName;
 

@@ -77,7 +77,7 @@ namespace UnityEngine
 		{
 			for (var t = source.GetType(); t != typeof(Object); t = t.BaseType)
 				foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					if (f.IsNotSerialized == false) f.SetValue(target, Remap(f.GetValue(source), map));
+					if (f.IsDefined(typeof(NonSerializedAttribute)) == false) f.SetValue(target, Remap(f.GetValue(source), map));
 		}
 
 		static object Remap(object v, Dictionary<object, object> map)

@@ -102,8 +102,6 @@ namespace UnityEngine
 	public class Rigidbody : Component
 	{
 		public Vector3 velocity;
-		public float   mass       = 1.0f;
-		public bool    useGravity = true;
 		public RigidbodyInterpolation interpolation;
 
 		/// <summary>An impulse away from the position, falling off to nothing at the radius.</summary>
@@ -112,12 +110,12 @@ namespace UnityEngine
 			var d = transform.position - explosionPosition; var m = d.magnitude;
 			if (explosionRadius > 0.0f && m > explosionRadius) return;
 			var falloff = explosionRadius > 0.0f ? 1.0f - m / explosionRadius : 1.0f;
-			velocity += (m > 0.0f ? d / m : Vector3.up) * explosionForce * falloff / mass;
+			velocity += (m > 0.0f ? d / m : Vector3.up) * explosionForce * falloff;
 		}
 
 		internal void Step(float deltaTime)
 		{
-			if (useGravity == true) velocity += Physics.gravity * deltaTime;
+			velocity += Physics.gravity * deltaTime;
 			transform.position += velocity * deltaTime;
 		}
 	}
@@ -182,7 +180,6 @@ namespace UnityEngine
 	public static class Time
 	{
 		public static float deltaTime, time;
-		public static int   frameCount;
 	}
 
 	public static class Screen

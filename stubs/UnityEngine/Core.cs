@@ -141,7 +141,6 @@ namespace UnityEngine
 
 		public Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
 		public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
-		public T[] GetComponents<T>() => components.OfType<T>().ToArray();
 
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
 		{
@@ -261,7 +260,7 @@ namespace UnityEngine
 		/// <summary>Runs one frame: Start, Update, coroutines, physics, animation events, end of frame, destroys.</summary>
 		public static void Frame(float deltaTime)
 		{
-			Time.deltaTime = deltaTime; Time.time += deltaTime; Time.frameCount++;
+			Time.deltaTime = deltaTime; Time.time += deltaTime;
 			var live = Components<Behaviour>().Where(b => b.live).ToList();
 			foreach (var b in live) if (b.live && b.started == false) { b.started = true; Send(b, "Start"); }
 			foreach (var b in live) if (b.live && b.started) Send(b, "Update");
@@ -280,7 +279,7 @@ namespace UnityEngine
 		{
 			foreach (var g in objects.ToArray()) if (g.transform.parent == null) DestroyNow(g);
 			pending.Clear(); routines.Clear(); events.Clear();
-			Time.time = 0; Time.frameCount = 0;
+			Time.time = 0;
 			Input.Clear(); Advertisements.Advertisement.Reset();
 		}
 

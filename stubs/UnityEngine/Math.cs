@@ -34,11 +34,8 @@ public struct Vector3 {
 	public static Vector3 zero => new(0, 0, 0);
 	public static Vector3 one => new(1, 1, 1);
 	public static Vector3 up => new(0, 1, 0);
-	public static Vector3 down => new(0, -1, 0);
 	public static Vector3 forward => new(0, 0, 1);
-	public static Vector3 back => new(0, 0, -1);
 	public static Vector3 right => new(1, 0, 0);
-	public static Vector3 left => new(-1, 0, 0);
 	public float sqrMagnitude => x*x + y*y + z*z;
 	public float magnitude => MathF.Sqrt(sqrMagnitude);
 	public Vector3 normalized { get { float m = magnitude; return m > 1e-5f ? this/m : zero; } }
@@ -72,15 +69,6 @@ public struct Quaternion {
 	public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
 	public static Quaternion identity => new(0, 0, 0, 1);
 	public static Quaternion Euler(float x, float y, float z) => AngleAxis(y, Vector3.up)*AngleAxis(x, Vector3.right)*AngleAxis(z, Vector3.forward);
-	public static Quaternion Euler(Vector3 e) => Euler(e.x, e.y, e.z);
-	public Vector3 eulerAngles { get {
-		Vector3 f = this*Vector3.forward, r = this*Vector3.right, u = this*Vector3.up;
-		float x = MathF.Atan2(-f.y, MathF.Sqrt(f.x*f.x + f.z*f.z)), y = MathF.Atan2(f.x, f.z), z = r.y*r.y + u.y*u.y > 1e-12f ? MathF.Atan2(r.y, u.y) : 0,
-			a = MathF.Cos(z), b = MathF.Sin(z)*MathF.Sin(x);
-		if (f.y*f.y > 0.9f) y = MathF.Atan2(b*r.x - a*r.z, a*r.x + b*r.z);
-		static float W(float a) => (a *= Mathf.Rad2Deg) < 0 ? (a + 360) % 360 : MathF.Abs(a);
-		return new(W(x), W(y), W(z));
-	} }
 	public static Quaternion operator *(Quaternion a, Quaternion b) => new(
 		a.w*b.x + a.x*b.w + a.y*b.z - a.z*b.y, a.w*b.y + a.y*b.w + a.z*b.x - a.x*b.z,
 		a.w*b.z + a.z*b.w + a.x*b.y - a.y*b.x, a.w*b.w - a.x*b.x - a.y*b.y - a.z*b.z);
@@ -108,12 +96,6 @@ public struct Quaternion {
 		Vector3 c = Vector3.Cross(a, b); float m = MathF.Sqrt(c.sqrMagnitude + d*d);
 		return new(c.x/m, c.y/m, c.z/m, d/m);
 	}
-	public static Quaternion LookRotation(Vector3 forward) => LookRotation(forward, Vector3.up);
-	public static Quaternion LookRotation(Vector3 f, Vector3 up) {
-		if (f.sqrMagnitude < 1e-12f) return identity;
-		Vector3 e = FromToRotation(Vector3.forward, f).eulerAngles; Quaternion q = Euler(e.x, e.y, 0);
-		return q*Euler(0, 0, MathF.Atan2(-Vector3.Dot(up, q*Vector3.right), Vector3.Dot(up, q*Vector3.up))*Mathf.Rad2Deg);
-	}
 	public static Quaternion Slerp(Quaternion a, Quaternion b, float t) {
 		t = Mathf.Clamp01(t); float d = Dot(a, b), s = d < 0 ? -1 : 1, u = 1 - t;
 		if ((d *= s) < 0.99999f) { float h = MathF.Acos(d), n = MathF.Sin(h); u = MathF.Sin(u*h)/n; t = MathF.Sin(t*h)/n; }
@@ -126,12 +108,10 @@ public struct Quaternion {
 		float a = Angle(from, to);
 		return a == 0 ? to : Slerp(from, to, maxDegreesDelta/a);
 	}
-	public override string ToString() => FormattableString.Invariant($"({x:F5}, {y:F5}, {z:F5}, {w:F5})");
 }
 public static class Mathf {
-	public const float PI = MathF.PI, Deg2Rad = PI/180, Rad2Deg = 180/PI, Epsilon = float.Epsilon, Infinity = float.PositiveInfinity;
+	public const float PI = MathF.PI, Deg2Rad = PI/180, Rad2Deg = 180/PI, Infinity = float.PositiveInfinity;
 	public static float Abs(float f) => MathF.Abs(f);
-	public static int Abs(int i) => System.Math.Abs(i);
 	public static float Min(float a, float b) => a < b ? a : b;
 	public static int Min(int a, int b) => a < b ? a : b;
 	public static float Max(float a, float b) => a > b ? a : b;
@@ -142,17 +122,12 @@ public static class Mathf {
 	public static float Lerp(float a, float b, float t) => a + (b - a)*Clamp01(t);
 	public static float MoveTowards(float c, float t, float maxDelta) => Abs(t - c) <= maxDelta ? t : c + Sign(t - c)*maxDelta;
 	public static float Pow(float f, float p) => MathF.Pow(f, p);
-	public static float Sqrt(float f) => MathF.Sqrt(f);
 	public static float Sin(float f) => MathF.Sin(f);
 	public static float Cos(float f) => MathF.Cos(f);
 	public static float Tan(float f) => MathF.Tan(f);
-	public static float Atan2(float y, float x) => MathF.Atan2(y, x);
 	public static float Exp(float p) => MathF.Exp(p);
-	public static float Floor(float f) => MathF.Floor(f);
-	public static int FloorToInt(float f) => (int)MathF.Floor(f);
 	public static int RoundToInt(float f) => (int)MathF.Round(f);
 	public static float Sign(float f) => f >= 0 ? 1 : -1;
-	public static bool Approximately(float a, float b) => Abs(b - a) < Max(1e-6f*Max(Abs(a), Abs(b)), Epsilon*8);
 }
 public struct Color {
 	public float r, g, b, a;
@@ -160,14 +135,8 @@ public struct Color {
 	public Color(float r, float g, float b) : this(r, g, b, 1) { }
 	public static Color red => new(1, 0, 0);
 	public static Color green => new(0, 1, 0);
-	public static Color blue => new(0, 0, 1);
 	public static Color white => new(1, 1, 1);
-	public static Color black => new(0, 0, 0);
-	public static Color yellow => new(1, 0.92f, 0.016f);
-	public static Color gray => new(0.5f, 0.5f, 0.5f);
-	public static Color clear => new(0, 0, 0, 0);
 	public static Color operator *(Color c, float d) => new(c.r*d, c.g*d, c.b*d, c.a*d);
-	public static Color operator *(Color c, Color d) => new(c.r*d.r, c.g*d.g, c.b*d.b, c.a*d.a);
 	public static Color operator +(Color c, Color d) => new(c.r + d.r, c.g + d.g, c.b + d.b, c.a + d.a);
 	public static bool operator ==(Color c, Color d) => (c.r, c.g, c.b, c.a) == (d.r, d.g, d.b, d.a);
 	public static bool operator !=(Color c, Color d) => !(c == d);
@@ -187,7 +156,6 @@ public struct GradientAlphaKey {
 public class Gradient {
 	public GradientColorKey[] colorKeys = { new(Color.white, 0), new(Color.white, 1) };
 	public GradientAlphaKey[] alphaKeys = { new(1, 0), new(1, 1) };
-	public void SetKeys(GradientColorKey[] colorKeys, GradientAlphaKey[] alphaKeys) { this.colorKeys = colorKeys; this.alphaKeys = alphaKeys; }
 	public Color Evaluate(float time) {
 		Color F(float[] k, Func<int, Color> v) {
 			int i = 0, n = k.Length - 1;
@@ -213,5 +181,4 @@ public static class Random {
 public struct Ray {
 	public Vector3 origin, direction;
 	public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
-	public Vector3 GetPoint(float distance) => origin + direction*distance;
 }

@@ -62,9 +62,9 @@ public class SgBot : SimpleFollowSpline
 	}
 
 	/// <summary>
-	/// A random prefab of the pool; a false flag keeps the prefab's build or height.
+	/// A random prefab of the pool; a false flag keeps the prefab's height or build.
 	/// </summary>
-	public static SgBot CloneBot(List<SgBot> pool, bool randomBuild, bool randomHeight)
+	public static SgBot CloneBot(List<SgBot> pool, bool randomHeight, bool randomBuild)
 	{
 		var bot = CloneBot(pool[Random.Range(0, pool.Count)]);
 

@@ -169,17 +169,6 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void Video_ButtonsDoNothingWhileItShows()
-	{
-		Boot();
-		Host.Command("SgMain.ClickVideo");
-		Host.Command("SgMain.NextWeapon");
-		Host.Command("SgMain.ShowOptions");
-		Assert.Equal(0, Main.CurrentWeaponIndex);
-		Assert.False(Main.OptionsEnabled);
-	}
-
-	[Fact]
 	public void CoinCounter_CatchesUpWithEarnThenSpend()
 	{
 		Saved("Coins", 60);

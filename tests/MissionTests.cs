@@ -175,6 +175,13 @@ public class MissionTests : GameTest
 	}
 
 	[Fact]
+	public void Rules_ShortMissionForcesHeightsButMixesBuilds()
+	{
+		StartMission("Short");
+		Assert.Equal(2, SgBot.AllBots.Select(bot => bot.Build).Distinct().Count());
+	}
+
+	[Fact]
 	public void Score_DecaysEachSecond_LosesPotentialStars_AlienAddsTime()
 	{
 		StartMission("Women", 2);

@@ -38,8 +38,6 @@ namespace UnityEngine
 
 	public static class Physics
 	{
-		public static Vector3 gravity = new Vector3(0.0f, -9.81f, 0.0f);
-
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity)
 		{
 			hitInfo = default(RaycastHit);
@@ -80,7 +78,6 @@ namespace UnityEngine
 
 	public class BoxCollider : Collider
 	{
-		public Vector3 center;
 		public Vector3 size = Vector3.one;
 
 		// World axis-aligned bounds of the box's eight corners: [0] is the minimum, [1] the maximum.
@@ -89,7 +86,7 @@ namespace UnityEngine
 			float[] lo = { float.MaxValue, float.MaxValue, float.MaxValue }, hi = { float.MinValue, float.MinValue, float.MinValue };
 			for (var i = 0; i < 8; i++)
 			{
-				var p = transform.TransformPoint(center + Vector3.Scale(size, new Vector3((i & 1) - 0.5f, (i >> 1 & 1) - 0.5f, (i >> 2 & 1) - 0.5f)));
+				var p = transform.TransformPoint(Vector3.Scale(size, new Vector3((i & 1) - 0.5f, (i >> 1 & 1) - 0.5f, (i >> 2 & 1) - 0.5f)));
 				float[] a = { p.x, p.y, p.z };
 				for (var k = 0; k < 3; k++) { lo[k] = Math.Min(lo[k], a[k]); hi[k] = Math.Max(hi[k], a[k]); }
 			}
@@ -101,6 +98,8 @@ namespace UnityEngine
 
 	public class Rigidbody : Component
 	{
+		const float Gravity = -9.81f;
+
 		public Vector3 velocity;
 		public RigidbodyInterpolation interpolation;
 
@@ -115,15 +114,16 @@ namespace UnityEngine
 
 		internal void Step(float deltaTime)
 		{
-			velocity += Physics.gravity * deltaTime;
+			velocity.y += Gravity * deltaTime;
 			transform.position += velocity * deltaTime;
 		}
 	}
 
 	public class ParticleSystem : Behaviour
 	{
+		const float StartLifetime = 1.0f;
+
 		public float emissionRate  = 10.0f;
-		public float startLifetime = 1.0f;
 		[NonSerialized] List<float> births = new List<float>();
 		[NonSerialized] float owed;
 
@@ -131,7 +131,7 @@ namespace UnityEngine
 
 		void Update()
 		{
-			births.RemoveAll(b => Time.time - b >= startLifetime);
+			births.RemoveAll(b => Time.time - b >= StartLifetime);
 			for (owed += emissionRate * Time.deltaTime; owed >= 1.0f; owed--) births.Add(Time.time);
 		}
 	}
@@ -187,7 +187,7 @@ namespace UnityEngine
 		public static int width = 800, height = 600;
 	}
 
-	public enum KeyCode { None, A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z, Space, Return, Escape, LeftShift, LeftControl, Mouse0, Mouse1 }
+	public enum KeyCode { LeftControl, M, Mouse0 }
 
 	public struct Touch
 	{

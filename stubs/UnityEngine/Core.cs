@@ -20,7 +20,6 @@ namespace UnityEngine
 		}
 
 		public static bool operator !=(Object a, Object b) => !(a == b);
-		public static implicit operator bool(Object o) => o != null;
 		public override bool Equals(object o) => ReferenceEquals(this, o);
 		public override int GetHashCode() => base.GetHashCode();
 		public override string ToString() => name;
@@ -201,7 +200,7 @@ namespace UnityEngine
 		public Quaternion localRotation = Quaternion.identity;
 		public Vector3    localScale    = Vector3.one;
 
-		public Transform parent { get => parentT; set => SetParent(value); }
+		public Transform parent => parentT;
 		public int childCount => children.Count;
 		public Transform GetChild(int index) => children[index];
 
@@ -229,13 +228,11 @@ namespace UnityEngine
 			return new Vector3(p.x / s.x, p.y / s.y, p.z / s.z);
 		}
 
-		public void SetParent(Transform newParent, bool worldPositionStays = true)
+		public void SetParent(Transform newParent, bool worldPositionStays)
 		{
-			var p = position; var r = rotation;
 			parentT?.children.Remove(this);
 			parentT = newParent;
 			newParent?.children.Add(this);
-			if (worldPositionStays == true) { position = p; rotation = r; }
 			EngineHost.SyncTree(gameObject);
 		}
 	}

@@ -6,16 +6,11 @@ public struct Vector2 {
 	public float x, y;
 	public Vector2(float x, float y) { this.x = x; this.y = y; }
 	public static Vector2 zero => new(0, 0);
-	public static Vector2 one => new(1, 1);
 	public float sqrMagnitude => x*x + y*y;
 	public float magnitude => MathF.Sqrt(sqrMagnitude);
-	public Vector2 normalized => ((Vector3)this).normalized;
 	public static Vector2 operator +(Vector2 a, Vector2 b) => new(a.x + b.x, a.y + b.y);
 	public static Vector2 operator -(Vector2 a, Vector2 b) => new(a.x - b.x, a.y - b.y);
-	public static Vector2 operator -(Vector2 a) => new(-a.x, -a.y);
 	public static Vector2 operator *(Vector2 a, float d) => new(a.x*d, a.y*d);
-	public static Vector2 operator *(float d, Vector2 a) => a*d;
-	public static Vector2 operator /(Vector2 a, float d) => new(a.x/d, a.y/d);
 	public static bool operator ==(Vector2 a, Vector2 b) => (a - b).sqrMagnitude < 1e-10f;
 	public static bool operator !=(Vector2 a, Vector2 b) => !(a == b);
 	public override bool Equals(object o) => o is Vector2 v && x == v.x && y == v.y;
@@ -41,7 +36,6 @@ public struct Vector3 {
 	public Vector3 normalized { get { float m = magnitude; return m > 1e-5f ? this/m : zero; } }
 	public static Vector3 operator +(Vector3 a, Vector3 b) => new(a.x + b.x, a.y + b.y, a.z + b.z);
 	public static Vector3 operator -(Vector3 a, Vector3 b) => new(a.x - b.x, a.y - b.y, a.z - b.z);
-	public static Vector3 operator -(Vector3 a) => new(-a.x, -a.y, -a.z);
 	public static Vector3 operator *(Vector3 a, float d) => new(a.x*d, a.y*d, a.z*d);
 	public static Vector3 operator *(float d, Vector3 a) => a*d;
 	public static Vector3 operator /(Vector3 a, float d) => new(a.x/d, a.y/d, a.z/d);
@@ -76,10 +70,6 @@ public struct Quaternion {
 		Vector3 u = new(q.x, q.y, q.z), t = 2*Vector3.Cross(u, v);
 		return v + q.w*t + Vector3.Cross(u, t);
 	}
-	public static bool operator ==(Quaternion a, Quaternion b) => MathF.Abs(Dot(a, b)) > 0.999999f;
-	public static bool operator !=(Quaternion a, Quaternion b) => !(a == b);
-	public override bool Equals(object o) => o is Quaternion q && (x, y, z, w) == (q.x, q.y, q.z, q.w);
-	public override int GetHashCode() => HashCode.Combine(x, y, z, w);
 	public static Quaternion Inverse(Quaternion q) => new(-q.x, -q.y, -q.z, q.w);
 	public static float Dot(Quaternion a, Quaternion b) => a.x*b.x + a.y*b.y + a.z*b.z + a.w*b.w;
 	public static float Angle(Quaternion a, Quaternion b) {
@@ -138,10 +128,6 @@ public struct Color {
 	public static Color white => new(1, 1, 1);
 	public static Color operator *(Color c, float d) => new(c.r*d, c.g*d, c.b*d, c.a*d);
 	public static Color operator +(Color c, Color d) => new(c.r + d.r, c.g + d.g, c.b + d.b, c.a + d.a);
-	public static bool operator ==(Color c, Color d) => (c.r, c.g, c.b, c.a) == (d.r, d.g, d.b, d.a);
-	public static bool operator !=(Color c, Color d) => !(c == d);
-	public override bool Equals(object o) => o is Color c && this == c;
-	public override int GetHashCode() => HashCode.Combine(r, g, b, a);
 	public static Color Lerp(Color c, Color d, float t) => c + (d + c*-1)*Mathf.Clamp01(t);
 	public override string ToString() => FormattableString.Invariant($"RGBA({r:F3}, {g:F3}, {b:F3}, {a:F3})");
 }

@@ -5,7 +5,7 @@ using System.Linq;
 
 namespace UnityEngine.Advertisements
 {
-	public enum ShowResult { Failed, Skipped, Finished }
+	public enum ShowResult { Failed, Finished }
 
 	public class ShowOptions
 	{
@@ -14,7 +14,7 @@ namespace UnityEngine.Advertisements
 
 	public static class Advertisement
 	{
-		public static float VideoSeconds = 3.0f;
+		const float VideoSeconds = 3.0f;
 
 		static bool initialized;
 		static ShowOptions showing;

@@ -8,7 +8,7 @@ namespace Lean
 	public class LeanTouch : MonoBehaviour
 	{
 		/// <summary>A finger lifted within this many seconds of going down is a tap.</summary>
-		public static float TapThreshold = 0.2f;
+		private const float TapThreshold = 0.2f;
 
 		/// <summary>Two fingers' spacing this frame over last frame's, else 1.</summary>
 		public static float PinchScale = 1.0f;

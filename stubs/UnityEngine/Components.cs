@@ -94,7 +94,7 @@ namespace UnityEngine
 		}
 	}
 
-	public enum RigidbodyInterpolation { None, Interpolate, Extrapolate }
+	public enum RigidbodyInterpolation { None, Interpolate }
 
 	public class Rigidbody : Component
 	{

@@ -72,11 +72,17 @@ namespace UnityEngine
 			return go;
 		}
 
+		// Every instance field of the type and its bases up to Object.
+		internal static IEnumerable<FieldInfo> Fields(Type type)
+		{
+			for (var t = type; t != typeof(Object); t = t.BaseType)
+				foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) yield return f;
+		}
+
 		static void CopyFields(object source, object target, Dictionary<object, object> map)
 		{
-			for (var t = source.GetType(); t != typeof(Object); t = t.BaseType)
-				foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					if (f.IsDefined(typeof(NonSerializedAttribute)) == false) f.SetValue(target, Remap(f.GetValue(source), map));
+			foreach (var f in Fields(source.GetType()))
+				if (f.IsDefined(typeof(NonSerializedAttribute)) == false) f.SetValue(target, Remap(f.GetValue(source), map));
 		}
 
 		static object Remap(object v, Dictionary<object, object> map)
@@ -127,13 +133,12 @@ namespace UnityEngine
 			var c = (Component)Activator.CreateInstance(type, true);
 			c.gameObject = this; components.Add(c);
 			// As Unity's serializer does, null lists and arrays start empty.
-			for (var t = type; t != typeof(Object); t = t.BaseType)
-				foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-				{
-					var ft = f.FieldType;
-					if (f.GetValue(c) == null && (ft.IsArray || ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)))
-						f.SetValue(c, ft.IsArray ? Array.CreateInstance(ft.GetElementType(), 0) : Activator.CreateInstance(ft));
-				}
+			foreach (var f in Fields(type))
+			{
+				var ft = f.FieldType;
+				if (f.GetValue(c) == null && (ft.IsArray || ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)))
+					f.SetValue(c, ft.IsArray ? Array.CreateInstance(ft.GetElementType(), 0) : Activator.CreateInstance(ft));
+			}
 			EngineHost.Sync(c);
 			return c;
 		}
@@ -300,7 +305,7 @@ namespace UnityEngine
 			if (c is Behaviour b == false) return;
 			var on = b.destroyed == false && b.gameObject.activeInHierarchy;
 			if (on && b.awoken == false) { b.awoken = true; Send(b, "Awake"); }
-			var want = on && b.enabled && b.destroyed == false && b.gameObject.activeInHierarchy;
+			var want = on && b.enabled;
 			if (want && b.live == false) { b.live = true; Send(b, "OnEnable"); }
 			else if (want == false && b.live) { b.live = false; Send(b, "OnDisable"); }
 		}

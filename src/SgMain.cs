@@ -272,9 +272,11 @@ public class SgMain : MonoBehaviour
 	{
 		Debug.Log("Reset Everything!");
 
-		// Wipes every stored key, including the sound, shadow and invert settings, but the
-		// in-memory toggles keep their values until the next Awake.
+		// Wipes every stored key; the sound, shadow and invert settings keep their values and are
+		// saved again.
 		PlayerPrefs.DeleteAll();
+
+		SgData.SaveBool("Sound", SoundEnabled); SgData.SaveBool("Shadow", ShadowsEnabled); SgData.SaveBool("Invert", InvertEnabled);
 
 		CurrentCoins         = 0;
 		CurrentWeaponIndex   = 0;

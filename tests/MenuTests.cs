@@ -122,9 +122,9 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void Options_ResetWipesDataOnTheSecondTapOnly()
+	public void Options_ResetWipesDataOnTheSecondTapOnly_KeepsSettings()
 	{
-		Saved("Coins", 500); Saved("WeaponIndex", 1); Saved("Shotgun", 1); Saved("ScenarioIndex", 2);
+		Saved("Coins", 500); Saved("WeaponIndex", 1); Saved("Shotgun", 1); Saved("ScenarioIndex", 2); Saved("Sound", 0);
 		Boot();
 		Host.Command("SgMain.ShowOptions");
 		Host.Command("SgMain.ToggleReset");
@@ -145,6 +145,7 @@ public class MenuTests : GameTest
 		Assert.False(Main.CurrentWeapon.Bought);
 		Host.Command("SgMain.ShowOptions");
 		Assert.Contains("Reset: RESET DATA?", Host.Screen());
+		Assert.Contains("Sound: SOUND = OFF", Host.Screen());
 	}
 
 	[Fact]

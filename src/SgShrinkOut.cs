@@ -47,7 +47,7 @@ public class SgShrinkOut : MonoBehaviour
 			// chance per frame.
 			if (Rigidbody.velocity.magnitude > SgTrail.SpeedThreshold && SgTrail.TrailCount < 5 && Random.value < 0.1f)
 			{
-				Trail = (SgTrail)Instantiate(SgCache.Instance.TrailPrefab);
+				Trail = Instantiate(SgCache.Instance.TrailPrefab);
 				
 				Trail.transform.SetParent(transform, false);
 				

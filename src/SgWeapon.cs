@@ -61,7 +61,7 @@ public class SgWeapon : MonoBehaviour
 			scatterAngle += new Vector2(Mathf.Sin(scatterTheta), Mathf.Cos(scatterTheta)) * Radius;
 			
 			shotRotation *= Quaternion.Euler(scatterAngle.x, scatterAngle.y, 0f);
-			var newBullet = ((GameObject)Instantiate(BulletPrefab, SgPlayer.Instance.transform.position, shotRotation));
+			var newBullet = Instantiate(BulletPrefab, SgPlayer.Instance.transform.position, shotRotation);
 			
 			if (SpeedAdd != 0f)
 			{

@@ -26,12 +26,12 @@ namespace UnityEngine
 
 		public static T Instantiate<T>(T original) where T : Object => (T)Copy(original);
 
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
+		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
 		{
 			var copy = Copy(original);
 			var t = copy is GameObject g ? g.transform : ((Component)copy).transform;
 			t.position = position; t.rotation = rotation;
-			return copy;
+			return (T)copy;
 		}
 
 		public static void Destroy(Object o) => EngineHost.pending.Add(o);

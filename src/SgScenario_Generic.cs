@@ -23,7 +23,7 @@ public class SgScenario_Generic : SgScenario
 		
 		for (var i = 0; i < ExtraCount; i++)
 		{
-			var bot = SgBot.CloneBot(ExtraPool, true, true);
+			SgBot.CloneBot(ExtraPool, true, true);
 		}
 		
 		SgTargetPopup.Create(TargetIcon, TargetDescription);

@@ -21,7 +21,7 @@ public class SgScenario_Runners : SgScenario
 		
 		for (var i = 0; i < ExtraCount; i++)
 		{
-			var bot = SgBot.CloneBot(UseAllPool ? SgCache.Instance.AllBots : ExtraPool, true, true);
+			SgBot.CloneBot(UseAllPool ? SgCache.Instance.AllBots : ExtraPool, true, true);
 		}
 		
 		SgTargetPopup.Create(TargetIcon, TargetDescription);

@@ -581,13 +581,13 @@ public class SgMain : MonoBehaviour
 		{
 			// The reload sound plays once, on the frame the remaining cooldown drops below 0.5
 			// seconds.
-			var oldCooldown = ShootCooldown > 0.5f;
+			var wasAboveHalf = ShootCooldown > 0.5f;
 
 			ShootCooldown -= Time.deltaTime;
 
-			var newCooldown = ShootCooldown > 0.5f;
+			var isAboveHalf = ShootCooldown > 0.5f;
 
-			if (oldCooldown != newCooldown)
+			if (wasAboveHalf != isAboveHalf)
 			{
 				SgSoundCollection.Play("Reload");
 			}

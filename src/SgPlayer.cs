@@ -45,7 +45,7 @@ public class SgPlayer : MonoBehaviour
 		var cam      = Camera.main;
 		// Yaw about the base heading, then the player's pitch and yaw, then the base tilt;
 		// changing this order changes the axes the drags move along.
-		var euler    = Quaternion.Euler(0.0f, BaseRotation.y, 0.0f) * Quaternion.Euler(-Pitch, Yaw, 0.0f) * Quaternion.Euler(BaseRotation.x, 0.0f, 0.0f);
+		var targetRotation = Quaternion.Euler(0.0f, BaseRotation.y, 0.0f) * Quaternion.Euler(-Pitch, Yaw, 0.0f) * Quaternion.Euler(BaseRotation.x, 0.0f, 0.0f);
 		var shake    = SgMain.Instance.ShakeTime;
 		var weapon   = SgMain.Instance.CurrentWeapon;
 
@@ -55,7 +55,7 @@ public class SgPlayer : MonoBehaviour
 
 		cam.fieldOfView = SgHelper.Dampen(cam.fieldOfView, CurrentFov, 10.0f, Time.deltaTime, 0.0f);
 
-		CurrentRotation = SgHelper.Dampen(CurrentRotation, euler, 10.0f, Time.deltaTime, 0.0f);
+		CurrentRotation = SgHelper.Dampen(CurrentRotation, targetRotation, 10.0f, Time.deltaTime, 0.0f);
 
 		// Shake jitter of up to ShakeTime degrees per axis is applied on top of the smoothed
 		// rotation, so it never builds up.
